@@ -1,0 +1,4 @@
+public class VSScreen : Singleton<VSScreen>
+{
+    public VSScreen() { }
+}

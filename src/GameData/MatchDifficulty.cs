@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+public enum MatchDifficulty {
+    Easy,
+    Medium,
+    Hard
+}

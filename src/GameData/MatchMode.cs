@@ -1,0 +1,8 @@
+using UnityEngine;
+
+
+public enum MatchMode {
+    StrikeForGlory,
+    StrikeForFun,
+    Survival
+}

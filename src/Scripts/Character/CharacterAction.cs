@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum CharacterAction {
+    JUMP,
+    DASH,
+    ATTACK,
+    GLORY
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+internal enum CameraMode {
+    Game,
+    Action
+}

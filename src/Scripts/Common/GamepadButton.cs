@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+public enum GamepadButton {
+    Left,
+    Right,
+    A,
+    B,
+    X,
+    Y
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IPersistantSettings {
+    void ReadData();
+
+    void SaveData();
+}

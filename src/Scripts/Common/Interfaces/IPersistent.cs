@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public interface IPersistent {
+    void LoadData(Data data);
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IPlayerComponent {
+    void Pause();
+
+    void Resume();
+}

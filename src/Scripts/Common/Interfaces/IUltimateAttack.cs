@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public interface IUltimateAttack {
+    bool CanAttack {
+        get;
+    }
+
+    void Attack();
+}
