@@ -17,8 +17,8 @@ using Object = UnityEngine.Object;
 public static class Host
 {
     public const string Usage = "commands: press P ACTION (press P -ACTION for its negative side), click BUTTON, hover BUTTON, plug P, unplug P, wait SECONDS";
-    public static readonly string[] Characters = { "Knight", "Samurai", "Ninja" };
-    public static readonly string[] Levels = { "Dojo", "Harbour" };
+    static readonly string[] Characters = { "Knight", "Samurai", "Ninja" };
+    static readonly string[] Levels = { "Dojo", "Harbour" };
     const int PlayersCount = 2;
 
     public static bool Quit { get; private set; }
@@ -29,7 +29,7 @@ public static class Host
     static Text stageName;
     static Text[] announcements = new Text[0];
     static Image title;
-    static string[] shown = new string[0];
+    static string[] shown;
 
     static Host() { Application.quitting += () => Quit = true; }
 
@@ -45,6 +45,7 @@ public static class Host
     {
         Engine.Reset();
         Quit = false;
+        shown = new string[0];
         ReInput.players.Players.Clear();
         for (int i = 0; i < PlayersCount; i++) { ReInput.players.Players.Add(new Player(i) { controllers = { joystickCount = 1 } }); }
 

@@ -80,7 +80,8 @@ namespace UnityEngine
 
     public class AnimationClip : Object { public float averageDuration; }
 
-    public class AsyncOperation { public bool isDone { get { return true; } } }
+    // Scenes load and unload at once; a coroutine that yields one goes on in the next frame.
+    public class AsyncOperation { }
 
     public class WaitForSeconds
     {
