@@ -95,7 +95,7 @@ public static class Host
                 if (!button || !button.gameObject.activeInHierarchy || !button.interactable)
                 { return words[1] + " is not an active, interactable button of the shown screen\n" + Status(); }
                 if (words[0] == "click") { button.onClick.Invoke(); }
-                else { button.GetComponent<EventTrigger>().OnSelect(null); }
+                else if (button.GetComponent<EventTrigger>()) { button.GetComponent<EventTrigger>().OnSelect(null); }
                 break;
             default: return Usage;
         }

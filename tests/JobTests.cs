@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Rewired;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -67,6 +68,14 @@ public class JobTests
         Assert.Contains("screen: MainMenuScreen", Host.Run("press 2 UICancel"));
         Host.Run("click HelpAndOptions");
         Assert.Contains("screen: MainMenuScreen", Host.Run("click Back"));
+        Host.Run("click HelpAndOptions");
+        Assert.Contains("screen: HelpAndOptionsScreen", Host.Run("hover Back"));
+        ReInput.players.GetPlayer(0).Press("UICancel");
+        Assert.Contains("screen: MainMenuScreen", Host.Run("press 2 UICancel"));
+        Host.Run("click HelpAndOptions");
+        PersistentSingleton<SlideManager>.Instance.SetCustomHistroy(SlideSingleton<HelpAndOptionsScreen>.Slide);
+        Host.Run("press 1 UICancel");
+        Assert.Equal(1, SlideSingleton<MainMenuScreen>.Slide.GetComponent<CanvasGroup>().alpha);
     }
 
     [Fact]
@@ -182,7 +191,7 @@ public class JobTests
     }
 
     [Fact]
-    public void UtilsTellFacingAndFrontAndSnapToTheAxes()
+    public void UtilsTellFacingAndFrontAndSnapToTheNearestDirection()
     {
         Play(ToMatch);
         var left = Engine.Objects.First(g => g.transform.position.x == -3 && g.GetComponent<MoveComponent>()).GetComponent<MoveComponent>();
@@ -196,8 +205,11 @@ public class JobTests
         right.Direction = 1;
         Assert.False(Utils.AreFacing(left, right));
 
-        var directions = new[] { Vector2.up, Vector2.right, Vector2.down, Vector2.left, new Vector2(1, 1) };
-        Assert.Equal(new[] { Vector2.up, Vector2.right, Vector2.down, Vector2.left, Vector2.up }, directions.Select(d => Utils.Snap(d, 4)));
+        var directions = new[] { Vector2.up, Vector2.right, Vector2.down, Vector2.left, new Vector2(1, -0.2f), new Vector2(-0.1f, -1) };
+        var snapped = directions.Select(d => Utils.Snap(d, 4)).Select(v => new Vector2(Mathf.Round(v.x), Mathf.Round(v.y)));
+        Assert.Equal(new[] { Vector2.up, Vector2.right, Vector2.down, Vector2.left, Vector2.right, Vector2.down }, snapped);
+        Assert.Equal(0.7071f, Utils.Snap(new Vector2(-0.9f, 1), 8).y, 3);
+        Assert.Equal(-0.7071f, Utils.Snap(new Vector2(-0.9f, 1), 8).x, 3);
     }
 
     [Fact]

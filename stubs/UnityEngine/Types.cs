@@ -14,7 +14,11 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Deg2Rad = (float)(Math.PI / 180);
         public static float Abs(float f) { return Math.Abs(f); }
+        public static float Round(float f) { return (float)Math.Round(f); }
+        public static float Sin(float f) { return (float)Math.Sin(f); }
+        public static float Cos(float f) { return (float)Math.Cos(f); }
         public static bool Approximately(float a, float b) { return Math.Abs(a - b) <= 1e-6f * Math.Max(1, Math.Max(Math.Abs(a), Math.Abs(b))); }
         public static float MoveTowards(float current, float target, float maxDelta)
         { return Math.Abs(target - current) <= maxDelta ? target : current + Math.Sign(target - current) * maxDelta; }

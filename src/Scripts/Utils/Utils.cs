@@ -35,7 +35,9 @@ public static class Utils {
             return Vector2.left;
         }
 
-        //Default case
-        return Vector2.up;
+        //Default case: the nearest of directionsCount directions, clockwise from up
+        var step = 360f / directionsCount;
+        var snapped = Mathf.Round(angle / step) * step * Mathf.Deg2Rad;
+        return new Vector2(Mathf.Sin(snapped), Mathf.Cos(snapped));
     }
 }

@@ -31,7 +31,7 @@ public class SlideManager : PersistentSingleton<SlideManager> {
     }
 
     public void GoBack() {
-        if (navigation.Count == 0) {
+        if (navigation.Count <= 1) {
             StartCoroutine(_SwitchBackward(SlideSingleton<MainMenuScreen>.Slide));
         } else {
             StartCoroutine(_SwitchBackward(null));
@@ -78,12 +78,12 @@ public class SlideManager : PersistentSingleton<SlideManager> {
     }
 
     private IEnumerator _SwitchBackward(Slide defaultSlide) {
-        var from = PopLast;
-        var to = PeekLast;
-
         if (isSwitching) {
             yield break;
         }
+
+        var from = PopLast;
+        var to = PeekLast;
 
         isSwitching = true;
 
