@@ -94,8 +94,9 @@ public static class Host
                 var button = top ? ButtonsOf(top).FirstOrDefault(b => b.name == words[1]) : null;
                 if (!button || !button.gameObject.activeInHierarchy || !button.interactable)
                 { return words[1] + " is not an active, interactable button of the shown screen\n" + Status(); }
+                var trigger = button.GetComponent<EventTrigger>();
                 if (words[0] == "click") { button.onClick.Invoke(); }
-                else if (button.GetComponent<EventTrigger>()) { button.GetComponent<EventTrigger>().OnSelect(null); }
+                else if (trigger) { trigger.OnSelect(null); }
                 break;
             default: return Usage;
         }

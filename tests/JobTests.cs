@@ -208,8 +208,9 @@ public class JobTests
         var directions = new[] { Vector2.up, Vector2.right, Vector2.down, Vector2.left, new Vector2(1, -0.2f), new Vector2(-0.1f, -1) };
         var snapped = directions.Select(d => Utils.Snap(d, 4)).Select(v => new Vector2(Mathf.Round(v.x), Mathf.Round(v.y)));
         Assert.Equal(new[] { Vector2.up, Vector2.right, Vector2.down, Vector2.left, Vector2.right, Vector2.down }, snapped);
-        Assert.Equal(0.7071f, Utils.Snap(new Vector2(-0.9f, 1), 8).y, 3);
-        Assert.Equal(-0.7071f, Utils.Snap(new Vector2(-0.9f, 1), 8).x, 3);
+        var diagonal = Utils.Snap(new Vector2(-0.9f, 1), 8);
+        Assert.Equal(0.7071f, diagonal.y, 3);
+        Assert.Equal(-0.7071f, diagonal.x, 3);
     }
 
     [Fact]
