@@ -7,9 +7,9 @@ public static class Utils {
 
     public static bool IsInFrontOf(MoveComponent each, Transform other) {
         var otherPosition = other.position - each.transform.position;
-        var flippedArchitecturedDirection = each.transform.right * each.Direction;
+        var facingDirection = each.transform.right * each.Direction;
 
-        var dotProduct = Vector3.Dot(otherPosition, flippedArchitecturedDirection);
+        var dotProduct = Vector3.Dot(otherPosition, facingDirection);
 
         return dotProduct > 0;
     }

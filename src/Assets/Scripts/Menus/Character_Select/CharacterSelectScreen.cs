@@ -41,7 +41,7 @@ public class CharacterSelectScreen : SlideSingleton<CharacterSelectScreen>
         PersistentSingleton<InputHandler>.Instance.OnPlayerLeave += RefreshPlayersSelection;
     }
 
-    void RefreshPlayersSelection(int obj)
+    void RefreshPlayersSelection(int playerId)
     {
         charactersCount = PersistentSingleton<GameData>.Instance.Characters.Length;
         playersCount = PersistentSingleton<GameData>.Instance.PlayersCount;
