@@ -7,16 +7,11 @@ public class SlideSingleton<T> : MonoBehaviour where T : MonoBehaviour {
 
     public static Slide Slide {
         get {
-            Slide _slide;
-
-            if (slide) {
-                _slide = slide;
-            } else {
-                _slide = instance.gameObject.GetComponent<Slide>();
-                slide = _slide;
+            if (!slide) {
+                slide = instance.gameObject.GetComponent<Slide>();
             }
 
-            return _slide;
+            return slide;
         }
     }
 

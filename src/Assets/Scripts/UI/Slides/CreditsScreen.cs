@@ -21,7 +21,6 @@ public class CreditsScreen : SlideSingleton<CreditsScreen>
         Slide.OnBeforeFadeIn = null;
         Slide.OnBeforeFadeOut = null;
         Slide.OnAfterFadeOut = null;
-        Slide.OnBeforeFadeIn = null;
         Slide.OnAfterFadeIn = null;
     }
 
