@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The jobs, played through the host's scenes as a player types them. One class: the world is static.
-public class JobTests
+// What the game does, played through the host's scenes as a player types them. One class: the world is static.
+public class GameTests
 {
     static readonly string[] ToCharacterSelect = { "press 1 UISubmit", "click Strike", "click Glory" };
     static readonly string[] ToStageSelect = ToCharacterSelect.Concat(new[] { "press 1 UISubmit", "press 2 UISubmit", "click Confirm" }).ToArray();
